@@ -40,10 +40,12 @@ namespace LyncWrapper
 		
 		public void Start()
 		{
+			LyncClient.GetClient().ConversationManager.ConversationAdded += LyncObserverThread_ConversationAddedObserver;
 		}
 		
 		public void Stop()
 		{
+			LyncClient.GetClient().ConversationManager.ConversationAdded -= LyncObserverThread_ConversationAddedObserver;
 		}
 		
 		// events

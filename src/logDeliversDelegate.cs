@@ -1,0 +1,7 @@
+namespace LyncWrapper
+{
+	/// <summary>
+	/// Hands on a log line.
+	/// </summary>
+	public delegate void logDeliversDelegate(MLoggingEvent logEvent);
+}
