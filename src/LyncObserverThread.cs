@@ -104,7 +104,7 @@ namespace LyncWrapper
 				// The remote party is the first participant unless that one is self, then the
 				// second; with a single participant that participant is used.
 				Participant p = participants[0];
-				if (p.IsSelf) {p = participants[1];}
+				if (p.IsSelf && participants.Count > 1) {p = participants[1];}
 
 				ContactEndpoint ep = p.Modalities[ModalityTypes.AudioVideo].Endpoint;
 				string lyncuser = string.Empty;

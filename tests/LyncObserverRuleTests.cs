@@ -13,6 +13,8 @@ namespace LyncWrapper.Tests
 		{
 			handIn(true, new Participant(false, ann_, "tel:+100"), new Participant(true, ann_, "tel:+999"));
 			Assert.Equal("+100", next<MParticipant>().Number);
+			handIn(true, new Participant(true, ann_, "tel:+150"));
+			Assert.Equal("+150", next<MParticipant>().Number);
 			incoming("sip:ann@example.com", new Contact("tel:+200%2399", "Ann", "Lee", "Ann Lee"));
 			Assert.Equal("+200#99", next<MParticipant>().Number);
 			Participant caller = new Participant(false, ann_, "tel:+300");
