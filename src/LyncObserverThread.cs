@@ -59,10 +59,10 @@ namespace LyncWrapper
 					// to distinguish the callee we need to route the number from the participants
 					handleConversation(c);
 					
-				} catch (Exception p) {
+				} catch (Exception ex) {
 					LyncObserverData d = new LyncObserverData();
 					d.act = LyncObserverAction.Log;
-					d.logtext = "Failed to start handling call ex: " + p.Message;
+					d.logtext = "Failed to start handling call ex: " + ex.Message;
 					d.loglevel = MessageType.MESSAGE_FATAL;
 					sq_.Enqueue(d); signal_.Set();
 				}
@@ -85,10 +85,10 @@ namespace LyncWrapper
 				try {
 					// now handle conversation..
 					handleConversation(avMod.Conversation);
-				} catch (Exception p) {
+				} catch (Exception ex) {
 					LyncObserverData d = new LyncObserverData();
 					d.act = LyncObserverAction.Log;
-					d.logtext = "Failed to start handling call when modified ex: " + p.Message;
+					d.logtext = "Failed to start handling call when modified ex: " + ex.Message;
 					d.loglevel = MessageType.MESSAGE_FATAL;
 					sq_.Enqueue(d); signal_.Set();
 				}
