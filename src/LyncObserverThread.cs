@@ -120,17 +120,17 @@ namespace LyncWrapper
 					lyncuser = paruri;
 				} else {
 					ContactAvailability avail = ContactAvailability.None;
-					string act = string.Empty;
+					string activity = string.Empty;
 					object o = p.Contact.GetContactInformation(ContactInformationType.Availability);
 					if (o != null) {
 						avail = (ContactAvailability)o;
 						// determine activity
-						act = p.Contact.GetContactInformation(ContactInformationType.Activity) as string;
+						activity = p.Contact.GetContactInformation(ContactInformationType.Activity) as string;
 					}
 					
 					// The phone list is searched only when the contact's presence is in the
 					// configured call presence list, so lyncuser can stay empty.
-					if (needsPhoneResolving(avail, act)) {
+					if (needsPhoneResolving(avail, activity)) {
 						lyncuser = resolvePhoneNumber(p.Contact);
 					}
 				}
